@@ -53,6 +53,11 @@ namespace Galtarix.SAL.Client
         protected virtual string OldHelpResourceName { get { return ""; } }
 
         /// <summary>
+        /// Returns the help file name of the current dialog.
+        /// </summary>
+        protected virtual string HelpResourceName { get { return ""; } }
+
+        /// <summary>
         /// Shows the current dialog's help topic if it is available, otherwise
         /// shows the main topic of current culture.
         /// </summary>

@@ -6,8 +6,6 @@ using System.Windows.Forms;
 
 using ACLicInf;
 using KSALicClnt;
-using KSALicInf;
-using KSALicSrvInf;
 using Galtarix.SAL.Client.Constants;
 
 #endregion

@@ -13,6 +13,7 @@ namespace Galtarix.SAL.Client.LicenseUtility
 	using Galtarix.SAL.Client.Constants;
 	using Galtarix.SAL.Common;
 	using ACLicInf;
+	using KSALicClnt;
 	using Galtarix.Licensing;
 	using Microsoft.Win32;
 	
@@ -1106,11 +1107,11 @@ namespace Galtarix.SAL.Client.LicenseUtility
 			switch (connectedStationType)
 			{
 				case ConnectedStationType.ExplicitDisconnect:
-					return LicenseUtilityResource.ResourceString32();
+					return LicenseUtilityResource.ResourceString32;
 				case ConnectedStationType.InvalidLicense:
-					return LicenseUtilityResource.ResourceString33();
+					return LicenseUtilityResource.ResourceString33;
 				case ConnectedStationType.ValidLicense:
-					return LicenseUtilityResource.ResourceString37();
+					return LicenseUtilityResource.ResourceString37;
 				default:
 					return connectedStationType.ToString();
 			}
