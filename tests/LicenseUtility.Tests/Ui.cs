@@ -127,7 +127,6 @@ namespace LicenseUtility.Tests
 			{
 				try
 				{
-					System.IO.File.AppendAllText("/tmp/ui-debug.log", DateTime.Now.ToString("HH:mm:ss.fff") + " q=" + queue.Count + " forms=" + string.Join(",", Application.OpenForms.Cast<Form>().Select(f => f.GetType().Name + ":" + f.Visible)) + " msg=" + Message() + "\n");
 					while (queue.Count > 0 && queue.Peek()())
 					{
 						queue.Dequeue();
