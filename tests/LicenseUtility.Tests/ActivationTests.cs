@@ -1,7 +1,4 @@
-using System.IO;
-using System.Linq;
 using System.Windows.Forms;
-using System.Xml.Linq;
 using Galtarix.SAL.Client.LicenseUtility;
 using Xunit;
 

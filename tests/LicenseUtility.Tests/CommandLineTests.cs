@@ -1,7 +1,7 @@
 using System.IO;
 using System.Linq;
-using System.Windows.Forms;
 using System.Xml.Linq;
+using System.Windows.Forms;
 using Galtarix.SAL.Client.LicenseUtility;
 using Xunit;
 

@@ -1,6 +1,6 @@
 using System.Linq;
-using System.Windows.Forms;
 using System.Xml.Linq;
+using System.Windows.Forms;
 using Galtarix.SAL.Client.LicenseUtility;
 using Xunit;
 
@@ -77,8 +77,7 @@ namespace LicenseUtility.Tests
 		[Fact]
 		public void ServerWithoutDataGivesTheErrorAndTheWindowStaysUsable()
 		{
-			Ui.Servers();
-			System.IO.File.Delete(System.IO.Path.Combine(System.Environment.GetEnvironmentVariable("LICENSE_SERVER_DATA"), "localhost.xml"));
+			System.IO.File.Delete(System.IO.Path.Combine(Ui.Servers(), "localhost.xml"));
 			LicenseUtilityForm form = null;
 			Ui.Main(new string[0],
 				() => Ui.Message() != null,
@@ -175,13 +174,13 @@ namespace LicenseUtility.Tests
 		[Fact]
 		public void ShowExpiredTermsTogglesWithoutTheServer()
 		{
-			Ui.Servers();
+			string folder = Ui.Servers();
 			LicenseUtilityForm form = null;
 			Ui.Main(new string[0],
 				() => (form = Ui.Listed()) != null,
 				Ui.Do(() =>
 				{
-					System.IO.File.Delete(System.IO.Path.Combine(System.Environment.GetEnvironmentVariable("LICENSE_SERVER_DATA"), "localhost.xml"));
+					System.IO.File.Delete(System.IO.Path.Combine(folder, "localhost.xml"));
 					Ui.Click(form, "displayExpiredIponEC");
 				}),
 				() => Ui.Field<MenuItem>(form, "displayExpiredIponEC").Checked,

@@ -1,11 +1,3 @@
-#region Using
-
-using System;
-using System.Windows.Forms;
-using Galtarix.Licensing;
-
-#endregion
-
 namespace Galtarix.SAL.Client.LicenseUtility
 {
 	/// <summary>
