@@ -119,6 +119,7 @@ namespace LicenseUtility.Tests
 		{
 			typeof(LicenseUtilityForm).GetField("s_bCommandNoGUI", cm_flags).SetValue(null, false);
 			typeof(LicenseUtilityForm).GetField("s_strCommandLogFile", cm_flags).SetValue(null, "");
+			Environment.ExitCode = 0;
 			var queue = new Queue<Func<bool>>(steps);
 			Exception failure = null;
 			DateTime deadline = DateTime.Now.AddSeconds(60);
@@ -169,10 +170,10 @@ namespace LicenseUtility.Tests
 		/// <summary>
 		/// Starts the program in a process of its own, as a user would.
 		/// </summary>
-		public static System.Diagnostics.Process Start(params string[] args)
+		public static System.Diagnostics.Process Start()
 		{
 			return System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("mono",
-				"\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "LicenseUtility.exe") + "\" " + string.Join(" ", args)) { UseShellExecute = false });
+				"\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "LicenseUtility.exe") + "\"") { UseShellExecute = false });
 		}
 
 		/// <summary>
