@@ -61,8 +61,7 @@ namespace LicenseUtility.Tests
 
 		public static T Field<T>(object owner, string name)
 		{
-			Type type = owner as Type ?? owner.GetType();
-			return (T)type.GetField(name, cm_flags).GetValue(owner is Type ? null : owner);
+			return (T)owner.GetType().GetField(name, cm_flags).GetValue(owner);
 		}
 
 		public static T Open<T>() where T : Form
