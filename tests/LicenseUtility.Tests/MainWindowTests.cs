@@ -205,10 +205,18 @@ namespace LicenseUtility.Tests
 			var program = Ui.Start();
 			try
 			{
-				Ui.Xdotool("search --sync --onlyvisible --name ^Galtarix.License.Utility$ windowfocus --sync key --delay 300 alt+h a");
-				Ui.Xdotool("search --sync --onlyvisible --name ^About.Galtarix.License.Utility$");
-				Assert.NotEmpty(Ui.Xdotool("search --onlyvisible --name ^Version.1.0.0$"));
-				Assert.NotEmpty(Ui.Xdotool("search --onlyvisible --name ^Copyright.*2026.Galtarix$"));
+				// The splash carries the main window's name until the main window is up, so the keys
+				// are sent again until the About box opens.
+				string about = null;
+				for (int attempt = 0; attempt < 20 && about == null; attempt++)
+				{
+					Ui.Xdotool("search --sync --onlyvisible --name ^Galtarix.License.Utility$ windowfocus --sync key --delay 300 alt+h a");
+					System.Threading.Thread.Sleep(1000);
+					about = Ui.Xdotool("search --onlyvisible --name ^About.Galtarix.License.Utility$");
+				}
+				Assert.NotNull(about);
+				Assert.NotNull(Ui.Xdotool("search --onlyvisible --name ^Version.1.0.0$"));
+				Assert.NotNull(Ui.Xdotool("search --onlyvisible --name ^Copyright.*2026.Galtarix$"));
 			}
 			finally
 			{

@@ -176,19 +176,19 @@ namespace LicenseUtility.Tests
 		}
 
 		/// <summary>
-		/// Runs xdotool on the display and gives what it prints.
+		/// Runs xdotool on the display; gives what it prints, or null when it fails.
 		/// </summary>
 		public static string Xdotool(string args)
 		{
 			var xdotool = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("timeout", "20 xdotool " + args)
 			{
 				UseShellExecute = false,
-				RedirectStandardOutput = true
+				RedirectStandardOutput = true,
+				RedirectStandardError = true
 			});
 			string output = xdotool.StandardOutput.ReadToEnd();
 			xdotool.WaitForExit();
-			Assert.True(xdotool.ExitCode == 0, "xdotool " + args);
-			return output;
+			return xdotool.ExitCode == 0 ? output : null;
 		}
 
 		/// <summary>
