@@ -56,7 +56,8 @@ namespace LicenseUtility.Tests
 					Assert.True(dialog.Visible);
 					Ui.Click(dialog, "m_oCancelButton");
 				}),
-				() => Ui.Open<ActivateForm>() == null,
+				// The main window closes only once the dialog's own loop has ended and disposed it.
+				() => dialog.IsDisposed,
 				Ui.Do(() => form.Close()));
 		}
 
@@ -95,7 +96,8 @@ namespace LicenseUtility.Tests
 				}),
 				() => Ui.Open<ManualActivationForm>() == null,
 				Ui.Do(() => Ui.Click(dialog, "m_oCancelButton")),
-				() => Ui.Open<ActivateForm>() == null,
+				// The main window closes only once the dialog's own loop has ended and disposed it.
+				() => dialog.IsDisposed,
 				Ui.Do(() => form.Close()));
 		}
 	}

@@ -70,6 +70,51 @@ namespace LicenseUtility.Tests
 				{
 					Assert.Equal(new[] { "HOST-A|1|0", "HOST-B|4|2" }, Ui.Rows(form, "connectedStationLicenses"));
 					Assert.Equal(3, Ui.Field<ListView>(form, "connectedStationLicenses").Columns.Count);
+					Ui.Server("localhost", data => data.SetAttributeValue("registryVersion", 2));
+					Ui.Click(form, "menuItemRefresh");
+				}),
+				() => Ui.Listed() != null && Ui.Field<int>(form, "m_lLastVersion") == 2,
+				Ui.Do(() =>
+				{
+					Assert.Contains("Pages|WS-01|1|0|2|Licensed", Ui.Rows(form, "connectedStationLicenses"));
+					Assert.Equal(6, Ui.Field<ListView>(form, "connectedStationLicenses").Columns.Count);
+					form.Close();
+				}));
+		}
+
+		[Fact]
+		public void RefreshKeepsTheMenuBusyUntilItsAnswerAndGivesTheTimersBack()
+		{
+			string folder = Ui.Servers();
+			LicenseUtilityForm form = null;
+			System.Action answer = null;
+			System.DateTime started = System.DateTime.MaxValue;
+			Ui.Main(new string[0],
+				() => (form = Ui.Listed()) != null,
+				Ui.Do(() =>
+				{
+					answer = Ui.Hold(folder);
+					Ui.Field<MenuItem>(form, "menuItemRefresh").PerformClick();
+					started = System.DateTime.Now;
+				}),
+				() => System.DateTime.Now > started.AddSeconds(1),
+				Ui.Do(() =>
+				{
+					Assert.False(Ui.Field<MenuItem>(form, "menuItemRefresh").Enabled);
+					answer();
+				}),
+				() => Ui.Listed() != null && Ui.Field<MenuItem>(form, "menuItemRefresh").Enabled,
+				Ui.Do(() =>
+				{
+					form.RefreshListBox();
+					form.RefreshListBox();
+					started = System.DateTime.Now;
+				}),
+				() => Ui.Listed() != null && System.DateTime.Now > started.AddSeconds(1),
+				Ui.Do(() =>
+				{
+					Assert.True(Ui.Field<Timer>(form, "m_oRefreshTimer").Enabled);
+					Assert.True(Ui.Field<Timer>(form, "m_oETATimer").Enabled);
 					form.Close();
 				}));
 		}
@@ -172,22 +217,24 @@ namespace LicenseUtility.Tests
 		}
 
 		[Fact]
-		public void ShowExpiredTermsTogglesWithoutTheServer()
+		public void ShowExpiredTermsTogglesBeforeTheFirstAnswerAndWithoutTheServer()
 		{
 			string folder = Ui.Servers();
+			System.Action answer = Ui.Hold(folder);
 			LicenseUtilityForm form = null;
 			Ui.Main(new string[0],
-				() => (form = Ui.Listed()) != null,
+				() => (form = Ui.Open<LicenseUtilityForm>()) != null,
 				Ui.Do(() =>
 				{
-					System.IO.File.Delete(System.IO.Path.Combine(folder, "localhost.xml"));
-					Ui.Click(form, "displayExpiredIponEC");
+					Ui.Field<MenuItem>(form, "displayExpiredIponEC").PerformClick();
+					answer();
 				}),
-				() => Ui.Field<MenuItem>(form, "displayExpiredIponEC").Checked,
+				() => Ui.Listed() != null,
 				Ui.Do(() =>
 				{
 					Assert.Contains("Prints (one-time)|0|100|01/01/2025|06/30/2025|None", Ui.Rows(form, "filesystemTabPage"));
 					Assert.Equal(8, Ui.Rows(form, "filesystemTabPage").Length);
+					System.IO.File.Delete(System.IO.Path.Combine(folder, "localhost.xml"));
 					Ui.Click(form, "displayExpiredIponEC");
 				}),
 				() => !Ui.Field<MenuItem>(form, "displayExpiredIponEC").Checked,
@@ -205,12 +252,14 @@ namespace LicenseUtility.Tests
 			var program = Ui.Start();
 			try
 			{
-				// The splash carries the main window's name until the main window is up, so the keys
-				// are sent again until the About box opens.
+				// The splash carries the main window's name until the main window is up, so the Help
+				// menu is opened again until the About box opens. Under Xvfb, Mono now and then
+				// drops the letter keys of mnemonics, so the menu is opened with a click on "Help"
+				// and About is chosen with the arrow keys.
 				string about = null;
 				for (int attempt = 0; attempt < 20 && about == null; attempt++)
 				{
-					Ui.Xdotool("search --sync --onlyvisible --name ^Galtarix.License.Utility$ windowfocus --sync key --delay 300 alt+h a");
+					Ui.Xdotool("search --sync --onlyvisible --name ^Galtarix.License.Utility$ windowfocus --sync mousemove --window %1 78 9 click 1 sleep 0.5 key --delay 300 Down Down Return");
 					System.Threading.Thread.Sleep(1000);
 					about = Ui.Xdotool("search --onlyvisible --name ^About.Galtarix.License.Utility$");
 				}

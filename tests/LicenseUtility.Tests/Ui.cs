@@ -45,6 +45,20 @@ namespace LicenseUtility.Tests
 		}
 
 		/// <summary>
+		/// Holds back the answers of the server "localhost", as a slow server would: its data file
+		/// becomes a pipe, which a read waits on. The action given back lets the server answer: a
+		/// shell, outside this process's own file sharing, puts the data file back and feeds the
+		/// waiting read.
+		/// </summary>
+		public static Action Hold(string folder)
+		{
+			string path = Path.Combine(folder, "localhost.xml");
+			File.Move(path, path + ".held");
+			System.Diagnostics.Process.Start("mkfifo", "\"" + path + "\"").WaitForExit();
+			return () => System.Diagnostics.Process.Start("sh", "-c 'exec 3>\"$0\"; mv \"$0.held\" \"$0\"; cat \"$0\" >&3' \"" + path + "\"");
+		}
+
+		/// <summary>
 		/// Sets the saved refresh rate in seconds, or removes it.
 		/// </summary>
 		public static void Registry(string seconds)

@@ -677,9 +677,9 @@ namespace Galtarix.SAL.Client.LicenseUtility
 				//If user has cancelled connection request to LSR, any connection attempts to LSR shouldn't be made again.
 				m_oSALicClinet.Retry = false;
 
-				// Init runs only while m_bConnected is false. UpdateStatusUsing sets it after the
-				// first successful connect, so later refreshes reuse the same initialised
-				// connection.
+				// Init runs only while m_bConnected is false. It is set after the first successful
+				// connect, so later refreshes reuse the same initialised connection. The menu is
+				// left to ProcessServerResult, which runs on the UI thread.
 				if (false == m_bConnected)
 				{
 					SALicClientOptions options = new SALicClientOptions();
@@ -693,7 +693,7 @@ namespace Galtarix.SAL.Client.LicenseUtility
 					}
 					m_oSALicClinet.Init(options);
 				}
-				UpdateStatusUsing();
+				m_bConnected = true;
 
 				if (state.ThreadConnectionException == null)
 				{
@@ -830,7 +830,12 @@ namespace Galtarix.SAL.Client.LicenseUtility
 		{
 			// This TimerPair is kept in a field until ProcessServerResult disposes it in its
 			// finally block. It therefore spans the whole asynchronous refresh, not just this
-			// call.
+			// call. A refresh started before the last one has answered disposes the older pair
+			// first, so that the timers' state from before both is the one kept.
+			if (licenseClientCacheReleaser != null)
+			{
+				licenseClientCacheReleaser.Dispose();
+			}
 			licenseClientCacheReleaser = new TimerPair( m_oRefreshTimer, m_oETATimer );
 			DoRefreshListBox();
 		}
@@ -976,7 +981,7 @@ namespace Galtarix.SAL.Client.LicenseUtility
 						long FeatureCountRemaining = FeatureCountMax - oClientInfo.FeatureCountCurrent;
 						// The remaining count is shown only when no reserved-feature rows were
 						// added for this feature.
-						if (!AddReservedFeaturesToTabBar(oClientInfo.Name, FeatureCountMax, m_strStationLicensedCopy, oClientInfo.ReserveFeatures))
+						if (!AddReservedFeaturesToTabBar(oClientInfo.Name, FeatureCountMax, m_strStationLicensedCopy, oClientInfo.ReserveFeatures, otherTabPage))
 						{
 							ListViewItem oKnownLicenseInfo = new ListViewItem( oClientInfo.Name );
 							oKnownLicenseInfo.SubItems.Add( FormatNumber( FeatureCountRemaining ) );
@@ -992,6 +997,8 @@ namespace Galtarix.SAL.Client.LicenseUtility
 
 			if (state.ConnectedStationLicenses != null)
 			{
+				connectedStationLicenses.Columns.Clear();
+				connectedStationLicenses.Columns.AddRange(new ColumnHeader[] { stationLicenseColumnHeader, stationMachineColumnHeader, stationSessionColumnHeader, stationInstanceColumnHeader, stationUnitsColumnHeader, stationTypeColumnHeader });
 				Dictionary<string, long> licensesClaims = new Dictionary<string, long>();
 
 				foreach (IConnectedStationLicense connectedStationLicense in state.ConnectedStationLicenses)
@@ -1022,7 +1029,8 @@ namespace Galtarix.SAL.Client.LicenseUtility
 				}
 
 				// When no station licences exist but session hosts do, the columns are replaced
-				// with machine, session and instance, and each host is listed instead.
+				// with machine, session and instance, and each host is listed instead. The full
+				// columns are put back above on the next drawing.
 				if(state.ConnectedStationLicenses.Length == 0 && state.Hosts.Length > 0)
 				{
 					connectedStationLicenses.Columns.Clear();
@@ -1063,7 +1071,7 @@ namespace Galtarix.SAL.Client.LicenseUtility
 						string licName = oClientInfo.Name +
 							((oTermLicense is SALicClientTermLicense) ? LicenseUtilityRes.LoadString(LicenseStrings.Decode("ᒽᓎᓛᓖ"))
 							: LicenseUtilityRes.LoadString(LicenseStrings.Decode("ᒸᓗᓎᒽᓒᓖᓎᒾᓜᓎ")));
-						if (!AddReservedFeaturesToTabBar(licName, oTermLicense.Units, FormatNullableDate(oTermLicense.StartDate), oTermLicense.ReserveFeatures))
+						if (!AddReservedFeaturesToTabBar(licName, oTermLicense.Units, FormatNullableDate(oTermLicense.StartDate), oTermLicense.ReserveFeatures, objTabPage))
 						{
 							ListViewItem oTermLicInfo = new ListViewItem(licName);
 							// Expired term licences always show 0 remaining, whatever their usage
@@ -1080,7 +1088,7 @@ namespace Galtarix.SAL.Client.LicenseUtility
 			}
 		}
 
-		private bool AddReservedFeaturesToTabBar(String strName, long nMax,   string strLicensedCopy, List<SALicClientReserveFeature> oSALicClientReserveFeatures)
+		private bool AddReservedFeaturesToTabBar(String strName, long nMax,   string strLicensedCopy, List<SALicClientReserveFeature> oSALicClientReserveFeatures, ListView objTabPage)
 		{
 			// Returning false tells the caller to add its own single row. A maximum of -1 or an
 			// empty reservation list does that. Otherwise each reservation gets a row with maximum
@@ -1097,7 +1105,7 @@ namespace Galtarix.SAL.Client.LicenseUtility
                 oReservedLicense.SubItems.Add(FormatNumber(nMax));
                 oReservedLicense.SubItems.Add(strLicensedCopy);
                 oReservedLicense.SubItems.Add(FormatNullableDate(oSALicClientReserveFeature.Expires));
-                otherTabPage.Items.Add(oReservedLicense);
+                objTabPage.Items.Add(oReservedLicense);
             }
             return true;
 		}
@@ -1622,7 +1630,11 @@ namespace Galtarix.SAL.Client.LicenseUtility
 			hardwareTabPage.Items.Clear();
 			connectedStationLicenses.Items.Clear();
 			// This rebuilds the lists from the cached server state without contacting the server.
-			DoRefreshTabBar(m_CachedLicState);
+			// Before the first answer there is no state; that answer then draws the lists.
+			if (null != m_CachedLicState)
+			{
+				DoRefreshTabBar(m_CachedLicState);
+			}
 		}
 	}
 } 
