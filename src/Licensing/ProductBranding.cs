@@ -29,15 +29,10 @@ namespace Galtarix.Licensing
 			return strText.Replace(ProductToken, oProduct == null ? string.Empty : oProduct.Product);
 		}
 
-		public static string n(string strText)
-		{
-			return ApplyBranding(strText);
-		}
-
 		/// <summary>
 		/// The branded window icon, or null when the program carries none.
 		/// </summary>
-		public static Icon n()
+		public static Icon GetIcon()
 		{
 			Stream oStream = BrandedAssembly.GetManifestResourceStream(cm_strIconResource);
 			return oStream == null ? null : new Icon(oStream);
@@ -46,7 +41,7 @@ namespace Galtarix.Licensing
 		/// <summary>
 		/// The branded logo at the given size, or null when the program carries none.
 		/// </summary>
-		public static Image n(int nWidth, int nHeight)
+		public static Image GetLogo(int nWidth, int nHeight)
 		{
 			Stream oStream = BrandedAssembly.GetManifestResourceStream(cm_strLogoResource);
 			return oStream == null ? null : new Bitmap(Image.FromStream(oStream), nWidth, nHeight);

@@ -21,10 +21,10 @@ namespace Galtarix.SAL.Client
         /// </summary>
         protected void ReplaceProductTokens()
         {
-            Text = ProductBranding.n(this.Text);
-            if (ProductBranding.n() != null)
+            Text = ProductBranding.ApplyBranding(this.Text);
+            if (ProductBranding.GetIcon() != null)
             {
-                this.Icon = ProductBranding.n();
+                this.Icon = ProductBranding.GetIcon();
             }
 
             this.ReplaceTokensInControls(this.Controls);
@@ -40,7 +40,7 @@ namespace Galtarix.SAL.Client
             {
                 foreach (Control subControl in controls)
                 {
-                    subControl.Text = ProductBranding.n(subControl.Text);
+                    subControl.Text = ProductBranding.ApplyBranding(subControl.Text);
                     ReplaceTokensInControls(subControl.Controls);
                 }
             }

@@ -30,7 +30,7 @@ namespace Galtarix.SAL.Client.LicenseUtility
 
             // The designer image is read for its size, so the designer resource must always set an
             // image; a branded logo of the same size replaces it only when one exists.
-            Image appLogo = ProductBranding.n(this.logoPictureBox.Image.Width, this.logoPictureBox.Image.Height);
+            Image appLogo = ProductBranding.GetLogo(this.logoPictureBox.Image.Width, this.logoPictureBox.Image.Height);
             if (appLogo != null)
             {
                 this.logoPictureBox.Image = appLogo;
