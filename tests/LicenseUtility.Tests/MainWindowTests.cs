@@ -282,7 +282,7 @@ namespace LicenseUtility.Tests
 				() => (form = Ui.Listed()) != null,
 				Ui.Do(() => Ui.Click(form, "menuItemExit")));
 			Assert.True(form.IsDisposed);
-			Assert.Null(Ui.Field<object>(form, "m_oSALicClinet"));
+			Assert.Null(Ui.Field<object>(form, "m_oSALicClient"));
 		}
 	}
 }

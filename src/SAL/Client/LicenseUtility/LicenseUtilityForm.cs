@@ -19,7 +19,7 @@ namespace Galtarix.SAL.Client.LicenseUtility
 	
 	public class LicenseUtilityForm : LicenseForm
 	{
-		private SALicClientConnection m_oSALicClinet;
+		private SALicClientConnection m_oSALicClient;
 		private decimal m_decRefreshRateInSeconds;
 		private DateTime m_oLastRefreshTime;
 		private string m_oLastBootGUID;
@@ -614,9 +614,9 @@ namespace Galtarix.SAL.Client.LicenseUtility
 			try
 			{   
 				//By default, background thread connects to default LSR.
-				if (null == m_oSALicClinet)
+				if (null == m_oSALicClient)
 				{
-					m_oSALicClinet = new SALicClientConnection();
+					m_oSALicClient = new SALicClientConnection();
 				}
 			}
 			catch (Exception oException)
@@ -669,13 +669,13 @@ namespace Galtarix.SAL.Client.LicenseUtility
 			try
 			{
 				//Check if it is a first time instantiation.
-				if (null == m_oSALicClinet)
+				if (null == m_oSALicClient)
 				{
-					m_oSALicClinet = new SALicClientConnection();
+					m_oSALicClient = new SALicClientConnection();
 				}
 
 				//If user has cancelled connection request to LSR, any connection attempts to LSR shouldn't be made again.
-				m_oSALicClinet.Retry = false;
+				m_oSALicClient.Retry = false;
 
 				// Init runs only while m_bConnected is false. It is set after the first successful
 				// connect, so later refreshes reuse the same initialised connection. The menu is
@@ -689,26 +689,26 @@ namespace Galtarix.SAL.Client.LicenseUtility
 						// An explicit server from the command line is always contacted on port
 						// 2424.
 						SALicServerInfo serverInfo = new SALicServerInfo(specificServer, 2424);
-						m_oSALicClinet.SetExplicitServerInfo(serverInfo);
+						m_oSALicClient.SetExplicitServerInfo(serverInfo);
 					}
-					m_oSALicClinet.Init(options);
+					m_oSALicClient.Init(options);
 				}
 				m_bConnected = true;
 
 				if (state.ThreadConnectionException == null)
 				{
-					state.ServerName = m_oSALicClinet.ServerName;
-					if (null != m_oSALicClinet.Server)
+					state.ServerName = m_oSALicClient.ServerName;
+					if (null != m_oSALicClient.Server)
 					{
-						state.ServerPort = m_oSALicClinet.Server.PortNumber.ToString();
+						state.ServerPort = m_oSALicClient.Server.PortNumber.ToString();
 					}
 					else
 					{
 						state.ServerPort = "";
 					}
-					state.ServerBootGuid = m_oSALicClinet.ServerBootGuid;
-					state.MachineIDs = m_oSALicClinet.GetMachineIDs();
-					state.HasSoftwareLicense = m_oSALicClinet.HasLicense(515);
+					state.ServerBootGuid = m_oSALicClient.ServerBootGuid;
+					state.MachineIDs = m_oSALicClient.GetMachineIDs();
+					state.HasSoftwareLicense = m_oSALicClient.HasLicense(515);
 					ServerData<DateTime> exceptionDate;
 					ServerData<int> registryVersion;
 					ServerData<bool> replyFromLastLicServerInstance;
@@ -725,7 +725,7 @@ namespace Galtarix.SAL.Client.LicenseUtility
 					ServerData<int> lastUnlockCode;
 					ServerData<List<string>> connectedSessionHosts;
 
-					m_oSALicClinet.GetServerInfo(out exceptionDate, out registryVersion, out replyFromLastLicServerInstance,
+					m_oSALicClient.GetServerInfo(out exceptionDate, out registryVersion, out replyFromLastLicServerInstance,
 						out productSerialNumber, out displayProductSerialNumber, out realDisplayProductSerialNumber, out strImageNumber, out productCode,
 						out lutilBackupConnTime, out clientInfo, out lastActivations, out threadBgException, out lutilExpireWarning,
 						out lastUnlockCode, out connectedSessionHosts);
@@ -742,7 +742,7 @@ namespace Galtarix.SAL.Client.LicenseUtility
 					state.ClientInfo = clientInfo.Data;
 					state.Hosts = connectedSessionHosts.Data.ToArray();
 					state.ThreadBackgroundException = threadBgException;
-					state.ConnectedStationLicenses = m_oSALicClinet.GetConnectedStations();
+					state.ConnectedStationLicenses = m_oSALicClient.GetConnectedStations();
 				}
 			}
 			catch (Exception ex)
@@ -808,7 +808,7 @@ namespace Galtarix.SAL.Client.LicenseUtility
 			catch ( Exception oException )
 			{
 				// The alert sound plays only when there is no client connection.
-				bool bDoPlayAlert = ( null == m_oSALicClinet ) ? true : false;
+				bool bDoPlayAlert = ( null == m_oSALicClient ) ? true : false;
 				HandleException( this, LicenseStrings.Decode("ᒾᓙᓍᓊᓝᓎᒾᓒᒪᓏᓝᓎᓛᒬᓘᓗᓗᓎᓌᓝᓒᓘᓗ"),
 					SALicErrorCodes.UL4CONNTOLICSVR_MAIN_ERROR, oException, bDoPlayAlert );
 				StatusBarServer.Text = LicenseUtilityRes.LoadString( LicenseStrings.Decode("ᒷᓘᒪᓌᓝᓒᓟᓎᒼᓎᓛᓟᓎᓛ") );
@@ -1335,7 +1335,7 @@ namespace Galtarix.SAL.Client.LicenseUtility
 		{
 			try 
 			{
-				using ( ActivateForm oActivateForm = new ActivateForm(m_CachedLicState, m_oSALicClinet))
+				using ( ActivateForm oActivateForm = new ActivateForm(m_CachedLicState, m_oSALicClient))
 				{
 					oActivateForm.ShowDialog( this );
 					// A refresh runs only if the dialog returned OK and the Refresh menu item is
@@ -1386,7 +1386,7 @@ namespace Galtarix.SAL.Client.LicenseUtility
 			try 
 			{
 				// Timer ticks do nothing until a client exists and auto-refresh is on.
-				if (null != m_oSALicClinet && m_decRefreshRateInSeconds != 0)
+				if (null != m_oSALicClient && m_decRefreshRateInSeconds != 0)
 				{
 					RefreshListBox();
 				}
@@ -1476,10 +1476,10 @@ namespace Galtarix.SAL.Client.LicenseUtility
 		{
 			try
 			{
-				if (( null != m_oSALicClinet) || m_bConnected)
+				if (( null != m_oSALicClient) || m_bConnected)
 				{
-					m_oSALicClinet.Dispose();
-					m_oSALicClinet = null;
+					m_oSALicClient.Dispose();
+					m_oSALicClient = null;
 				}
 			}
 			catch
@@ -1489,11 +1489,11 @@ namespace Galtarix.SAL.Client.LicenseUtility
 
 		private void ShowActivateHostForm( IWin32Window oOwner )
 		{
-			if (null == m_oSALicClinet)
+			if (null == m_oSALicClient)
 			{
-				m_oSALicClinet = new SALicClientConnection();
+				m_oSALicClient = new SALicClientConnection();
 			}
-			using (ServerConfigForm oServerConfigForm = new ServerConfigForm(m_oSALicClinet))
+			using (ServerConfigForm oServerConfigForm = new ServerConfigForm(m_oSALicClient))
 			{
 				oServerConfigForm.ShowDialog(oOwner);
 			}
@@ -1513,7 +1513,7 @@ namespace Galtarix.SAL.Client.LicenseUtility
 			bool bIsSoftwareActivated = ( state.RealDisplayProductSerialNumber.Length > 0 );
 			bool bIsAutomaticActivation = ( strConsumerName.Length > 0 ) && ( strVendorPassPhrase.Length > 0 );
 
-			ActivateForm oActivateForm = new ActivateForm( state, m_oSALicClinet );
+			ActivateForm oActivateForm = new ActivateForm( state, m_oSALicClient );
 			// The dialog is shown only when the software is not yet activated, no credentials were
 			// passed and quick mode is off. Every other case goes through AutoActivate without a
 			// dialog.
@@ -1592,7 +1592,7 @@ namespace Galtarix.SAL.Client.LicenseUtility
 
 		private void ShowSoftwareConfigurationForm()
 		{
-			using (ServerConfigForm oServerConfigForm = new ServerConfigForm(m_oSALicClinet))
+			using (ServerConfigForm oServerConfigForm = new ServerConfigForm(m_oSALicClient))
 			{
 				oServerConfigForm.ShowDialog(this);
 				if (oServerConfigForm.DialogResult == DialogResult.OK && menuItemRefresh.Enabled)
