@@ -226,7 +226,7 @@ namespace LicenseUtility.Tests
 				() => (form = Ui.Open<LicenseUtilityForm>()) != null,
 				Ui.Do(() =>
 				{
-					Ui.Field<MenuItem>(form, "displayExpiredIponEC").PerformClick();
+					Ui.Field<MenuItem>(form, "menuItemDisplayExpired").PerformClick();
 					answer();
 				}),
 				() => Ui.Listed() != null,
@@ -235,9 +235,9 @@ namespace LicenseUtility.Tests
 					Assert.Contains("Prints (one-time)|0|100|01/01/2025|06/30/2025|None", Ui.Rows(form, "filesystemTabPage"));
 					Assert.Equal(8, Ui.Rows(form, "filesystemTabPage").Length);
 					System.IO.File.Delete(System.IO.Path.Combine(folder, "localhost.xml"));
-					Ui.Click(form, "displayExpiredIponEC");
+					Ui.Click(form, "menuItemDisplayExpired");
 				}),
-				() => !Ui.Field<MenuItem>(form, "displayExpiredIponEC").Checked,
+				() => !Ui.Field<MenuItem>(form, "menuItemDisplayExpired").Checked,
 				Ui.Do(() =>
 				{
 					Assert.Equal(7, Ui.Rows(form, "filesystemTabPage").Length);

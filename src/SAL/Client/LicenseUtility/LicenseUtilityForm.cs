@@ -80,7 +80,7 @@ namespace Galtarix.SAL.Client.LicenseUtility
 		private System.Windows.Forms.ColumnHeader volumeStartDateColumnHeader;
 		private System.Windows.Forms.ColumnHeader featureStartDateColumnHeader;
 		private System.Windows.Forms.ColumnHeader systemStartDateColumnHeader;
-		private System.Windows.Forms.MenuItem displayExpiredIponEC;
+		private System.Windows.Forms.MenuItem menuItemDisplayExpired;
 		private System.ComponentModel.IContainer components;
 		private int m_lLastVersion = -1;
 
@@ -151,7 +151,7 @@ namespace Galtarix.SAL.Client.LicenseUtility
 			this.stationInstanceColumnHeader = new System.Windows.Forms.ColumnHeader();
 			this.stationUnitsColumnHeader = new System.Windows.Forms.ColumnHeader();
 			this.stationTypeColumnHeader = new System.Windows.Forms.ColumnHeader();
-			this.displayExpiredIponEC = new System.Windows.Forms.MenuItem();
+			this.menuItemDisplayExpired = new System.Windows.Forms.MenuItem();
 			((System.ComponentModel.ISupportInitialize)(this.ApplicationStatus)).BeginInit();
 			((System.ComponentModel.ISupportInitialize)(this.StatusBarSN)).BeginInit();
 			((System.ComponentModel.ISupportInitialize)(this.StatusBarServer)).BeginInit();
@@ -233,7 +233,7 @@ namespace Galtarix.SAL.Client.LicenseUtility
 			this.menuItemView.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
 				this.menuItemRefreshRate,
 				this.menuItemRefresh,
-				this.displayExpiredIponEC});
+				this.menuItemDisplayExpired});
 			resources.ApplyResources(this.menuItemView, LicenseStrings.Decode("ᓖᓗᓞᒿᓒᓎᓠ"));
 			// 
 			// menuItemRefreshRate
@@ -416,11 +416,11 @@ namespace Galtarix.SAL.Client.LicenseUtility
 			resources.ApplyResources(this.stationUnitsColumnHeader, LicenseStrings.Decode("ᓌᓘᓕᓞᓖᓗᒱᓎᓊᓍᓎᓛᒾᓗᓒᓝᓜ"));
 			resources.ApplyResources(this.stationTypeColumnHeader, LicenseStrings.Decode("ᓌᓘᓕᓞᓖᓗᒱᓎᓊᓍᓎᓛᒽᓢᓙᓎ"));
 			// 
-			// displayExpiredIponEC
+			// menuItemDisplayExpired
 			// 
-			this.displayExpiredIponEC.Index = 2;
-			resources.ApplyResources(this.displayExpiredIponEC, LicenseStrings.Decode("ᓖᓗᓞᒼᓑᓘᓠᒮᓡᓙᓒᓛᓎᓍᒽᓎᓛᓖᓜ"));
-			this.displayExpiredIponEC.Click += new System.EventHandler(this.displayExpiredIponEC_Click);
+			this.menuItemDisplayExpired.Index = 2;
+			resources.ApplyResources(this.menuItemDisplayExpired, LicenseStrings.Decode("ᓖᓗᓞᒼᓑᓘᓠᒮᓡᓙᓒᓛᓎᓍᒽᓎᓛᓖᓜ"));
+			this.menuItemDisplayExpired.Click += new System.EventHandler(this.menuItemDisplayExpired_Click);
 			// 
 			// LicenseUtilityForm
 			// 
@@ -1057,7 +1057,7 @@ namespace Galtarix.SAL.Client.LicenseUtility
 			{
 				// Expired term licences are listed only while the "show expired" menu item is
 				// checked.
-				if (displayExpiredIponEC.Checked || !oTermLicense.IsExpired)
+				if (menuItemDisplayExpired.Checked || !oTermLicense.IsExpired)
 				{
 					if(oClientInfo.IsSystemLicense())
 					{
@@ -1622,9 +1622,9 @@ namespace Galtarix.SAL.Client.LicenseUtility
 			}
 		}
 
-		private void displayExpiredIponEC_Click(object sender, EventArgs e)
+		private void menuItemDisplayExpired_Click(object sender, EventArgs e)
 		{
-			displayExpiredIponEC.Checked = !displayExpiredIponEC.Checked;
+			menuItemDisplayExpired.Checked = !menuItemDisplayExpired.Checked;
 			otherTabPage.Items.Clear();
 			filesystemTabPage.Items.Clear();
 			hardwareTabPage.Items.Clear();
