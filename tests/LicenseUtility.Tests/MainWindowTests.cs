@@ -27,20 +27,20 @@ namespace LicenseUtility.Tests
 						"Prints (one-time)|180|200|06/01/2026|06/01/2099|None",
 						"Prints (term)|380|500|01/01/2026|12/31/2099|None",
 						"Scans (yearly)|Unlimited|Unlimited|01/01/2026|None|01/01/2027",
-					}, Ui.Rows(form, "filesystemTabPage"));
+					}, Ui.Rows(form, "volumeListView"));
 					Assert.Equal(new[]
 					{
 						"Remote admin (term)|3|4|01/01/2026|12/31/2099|None",
 						"Scan to mail|7|10|01/01/2026|None",
 						"Text recognition|3|5|None|12/31/2099",
 						"Text recognition|4|5|None|None",
-					}, Ui.Rows(form, "otherTabPage"));
+					}, Ui.Rows(form, "featureListView"));
 					Assert.Equal(new[]
 					{
 						"Base system|01/01/2026|12/31/2099",
 						"Edition Professional|03/01/2026|None",
 						"Maintenance (term)|01/01/2026|12/31/2099",
-					}, Ui.Rows(form, "hardwareTabPage"));
+					}, Ui.Rows(form, "systemListView"));
 					Assert.Equal(new[]
 					{
 						"Pages|WS-01|1|0|2|Licensed",
@@ -136,11 +136,11 @@ namespace LicenseUtility.Tests
 				Ui.Do(() =>
 				{
 					Assert.Equal("No license server", Ui.Field<StatusBarPanel>(form, "StatusBarServer").Text);
-					Assert.Empty(Ui.Rows(form, "filesystemTabPage"));
+					Assert.Empty(Ui.Rows(form, "volumeListView"));
 					Ui.Server("localhost", data => { });
 					Ui.Click(form, "menuItemRefresh");
 				}),
-				() => Ui.Listed() != null && Ui.Rows(form, "filesystemTabPage").Length == 7,
+				() => Ui.Listed() != null && Ui.Rows(form, "volumeListView").Length == 7,
 				Ui.Do(() => form.Close()));
 		}
 
@@ -161,7 +161,7 @@ namespace LicenseUtility.Tests
 				() => Ui.Field<System.DateTime>(form, "m_oLastRefreshTime") > clicked,
 				Ui.Do(() =>
 				{
-					Assert.Contains("Pages (monthly)|3800|5000|12/01/2026|None|01/01/2027", Ui.Rows(form, "filesystemTabPage"));
+					Assert.Contains("Pages (monthly)|3800|5000|12/01/2026|None|01/01/2027", Ui.Rows(form, "volumeListView"));
 					Ui.Server("localhost", data =>
 					{
 						data.SetAttributeValue("registryVersion", 2);
@@ -169,7 +169,7 @@ namespace LicenseUtility.Tests
 					});
 					Ui.Click(form, "menuItemRefresh");
 				}),
-				() => Ui.Listed() != null && Ui.Rows(form, "filesystemTabPage").Contains("Sheets (monthly)|3800|5000|12/01/2026|None|01/01/2027"),
+				() => Ui.Listed() != null && Ui.Rows(form, "volumeListView").Contains("Sheets (monthly)|3800|5000|12/01/2026|None|01/01/2027"),
 				Ui.Do(() => form.Close()));
 		}
 
@@ -188,7 +188,7 @@ namespace LicenseUtility.Tests
 					data.SetAttributeValue("registryVersion", 2);
 					data.Elements("license").First().SetAttributeValue("name", "Sheets");
 				})),
-				() => Ui.Rows(form, "filesystemTabPage").Any(r => r.StartsWith("Sheets")),
+				() => Ui.Rows(form, "volumeListView").Any(r => r.StartsWith("Sheets")),
 				Ui.Do(() => Ui.Click(form, "menuItemRefreshRate")),
 				() => (dialog = Ui.Open<RefreshRateForm>()) != null,
 				Ui.Do(() =>
@@ -210,7 +210,7 @@ namespace LicenseUtility.Tests
 				() => System.DateTime.Now > stopped.AddSeconds(3),
 				Ui.Do(() =>
 				{
-					Assert.Contains(Ui.Rows(form, "filesystemTabPage"), r => r.StartsWith("Sheets"));
+					Assert.Contains(Ui.Rows(form, "volumeListView"), r => r.StartsWith("Sheets"));
 					Assert.Equal(2, Ui.Field<int>(form, "m_lLastVersion"));
 					form.Close();
 				}));
@@ -232,15 +232,15 @@ namespace LicenseUtility.Tests
 				() => Ui.Listed() != null,
 				Ui.Do(() =>
 				{
-					Assert.Contains("Prints (one-time)|0|100|01/01/2025|06/30/2025|None", Ui.Rows(form, "filesystemTabPage"));
-					Assert.Equal(8, Ui.Rows(form, "filesystemTabPage").Length);
+					Assert.Contains("Prints (one-time)|0|100|01/01/2025|06/30/2025|None", Ui.Rows(form, "volumeListView"));
+					Assert.Equal(8, Ui.Rows(form, "volumeListView").Length);
 					System.IO.File.Delete(System.IO.Path.Combine(folder, "localhost.xml"));
 					Ui.Click(form, "menuItemDisplayExpired");
 				}),
 				() => !Ui.Field<MenuItem>(form, "menuItemDisplayExpired").Checked,
 				Ui.Do(() =>
 				{
-					Assert.Equal(7, Ui.Rows(form, "filesystemTabPage").Length);
+					Assert.Equal(7, Ui.Rows(form, "volumeListView").Length);
 					form.Close();
 				}));
 		}

@@ -31,7 +31,7 @@ namespace LicenseUtility.Tests
 				() => Ui.Field<StatusBarPanel>(form, "StatusBarServer").Text == "Server: other:2424",
 				Ui.Do(() =>
 				{
-					Assert.Contains(Ui.Rows(form, "filesystemTabPage"), r => r.StartsWith("Sheets (monthly)"));
+					Assert.Contains(Ui.Rows(form, "volumeListView"), r => r.StartsWith("Sheets (monthly)"));
 					Ui.Click(form, "menuItemServerConfig");
 				}),
 				() => (dialog = Ui.Open<ServerConfigForm>()) != null,

@@ -55,18 +55,18 @@ namespace Galtarix.SAL.Client.LicenseUtility
 		private System.Windows.Forms.TabControl licenseTabControl;
 		private System.Windows.Forms.TabPage licensesTabPage;
 		private System.Windows.Forms.Splitter licensesSplitter;
-		private System.Windows.Forms.ListView filesystemTabPage;
+		private System.Windows.Forms.ListView volumeListView;
 		private System.Windows.Forms.ColumnHeader volumeNameColumnHeader;
 		private System.Windows.Forms.ColumnHeader volumeAvailableColumnHeader;
 		private System.Windows.Forms.ColumnHeader volumeFullCountColumnHeader;
 		private System.Windows.Forms.ColumnHeader volumeExpiresColumnHeader;
 		private System.Windows.Forms.ColumnHeader volumeRenewalColumnHeader;
-		private System.Windows.Forms.ListView otherTabPage;
+		private System.Windows.Forms.ListView featureListView;
 		private System.Windows.Forms.ColumnHeader featureNameColumnHeader;
 		private System.Windows.Forms.ColumnHeader featureAvailableColumnHeader;
 		private System.Windows.Forms.ColumnHeader featureMaxColumnHeader;
 		private System.Windows.Forms.ColumnHeader featureExpirationColumnHeader;
-		private System.Windows.Forms.ListView hardwareTabPage;
+		private System.Windows.Forms.ListView systemListView;
 		private System.Windows.Forms.ColumnHeader systemNameColumnHeader;
 		private System.Windows.Forms.ColumnHeader systemExpirationColumnHeader;
 		private System.Windows.Forms.TabPage stationsTabPage;
@@ -126,20 +126,20 @@ namespace Galtarix.SAL.Client.LicenseUtility
 			this.licenseTabControl = new System.Windows.Forms.TabControl();
 			this.licensesTabPage = new System.Windows.Forms.TabPage();
 			this.licensesSplitter = new System.Windows.Forms.Splitter();
-			this.filesystemTabPage = new System.Windows.Forms.ListView();
+			this.volumeListView = new System.Windows.Forms.ListView();
 			this.volumeNameColumnHeader = new System.Windows.Forms.ColumnHeader();
 			this.volumeAvailableColumnHeader = new System.Windows.Forms.ColumnHeader();
 			this.volumeFullCountColumnHeader = new System.Windows.Forms.ColumnHeader();
 			this.volumeStartDateColumnHeader = new System.Windows.Forms.ColumnHeader();
 			this.volumeExpiresColumnHeader = new System.Windows.Forms.ColumnHeader();
 			this.volumeRenewalColumnHeader = new System.Windows.Forms.ColumnHeader();
-			this.otherTabPage = new System.Windows.Forms.ListView();
+			this.featureListView = new System.Windows.Forms.ListView();
 			this.featureNameColumnHeader = new System.Windows.Forms.ColumnHeader();
 			this.featureAvailableColumnHeader = new System.Windows.Forms.ColumnHeader();
 			this.featureMaxColumnHeader = new System.Windows.Forms.ColumnHeader();
 			this.featureStartDateColumnHeader = new System.Windows.Forms.ColumnHeader();
 			this.featureExpirationColumnHeader = new System.Windows.Forms.ColumnHeader();
-			this.hardwareTabPage = new System.Windows.Forms.ListView();
+			this.systemListView = new System.Windows.Forms.ListView();
 			this.systemNameColumnHeader = new System.Windows.Forms.ColumnHeader();
 			this.systemStartDateColumnHeader = new System.Windows.Forms.ColumnHeader();
 			this.systemExpirationColumnHeader = new System.Windows.Forms.ColumnHeader();
@@ -302,9 +302,9 @@ namespace Galtarix.SAL.Client.LicenseUtility
 			// 
 			this.licensesTabPage.BorderStyle = System.Windows.Forms.BorderStyle.Fixed3D;
 			this.licensesTabPage.Controls.Add(this.licensesSplitter);
-			this.licensesTabPage.Controls.Add(this.filesystemTabPage);
-			this.licensesTabPage.Controls.Add(this.otherTabPage);
-			this.licensesTabPage.Controls.Add(this.hardwareTabPage);
+			this.licensesTabPage.Controls.Add(this.volumeListView);
+			this.licensesTabPage.Controls.Add(this.featureListView);
+			this.licensesTabPage.Controls.Add(this.systemListView);
 			resources.ApplyResources(this.licensesTabPage, LicenseStrings.Decode("ᓝᓊᓋᒹᓊᓐᓎᒵᓒᓌᓎᓗᓜᓎᓜ"));
 			this.licensesTabPage.Name = LicenseStrings.Decode("ᓝᓊᓋᒹᓊᓐᓎᒵᓒᓌᓎᓗᓜᓎᓜ");
 			this.licensesTabPage.UseVisualStyleBackColor = true;
@@ -316,24 +316,24 @@ namespace Galtarix.SAL.Client.LicenseUtility
 			this.licensesSplitter.Name = LicenseStrings.Decode("ᓜᓙᓕᓒᓝᓝᓎᓛᒛ");
 			this.licensesSplitter.TabStop = false;
 			// 
-			// filesystemTabPage
+			// volumeListView
 			// 
-			resources.ApplyResources(this.filesystemTabPage, LicenseStrings.Decode("ᓕᓟᓠᒿᓘᓕᓞᓖᓎᒵᓒᓌᓎᓗᓜᓎᓜ"));
-			this.filesystemTabPage.AccessibleRole = System.Windows.Forms.AccessibleRole.List;
-			this.filesystemTabPage.Columns.AddRange(new System.Windows.Forms.ColumnHeader[] {
+			resources.ApplyResources(this.volumeListView, LicenseStrings.Decode("ᓕᓟᓠᒿᓘᓕᓞᓖᓎᒵᓒᓌᓎᓗᓜᓎᓜ"));
+			this.volumeListView.AccessibleRole = System.Windows.Forms.AccessibleRole.List;
+			this.volumeListView.Columns.AddRange(new System.Windows.Forms.ColumnHeader[] {
 				this.volumeNameColumnHeader,
 				this.volumeAvailableColumnHeader,
 				this.volumeFullCountColumnHeader,
 				this.volumeStartDateColumnHeader,
 				this.volumeExpiresColumnHeader,
 				this.volumeRenewalColumnHeader});
-			this.filesystemTabPage.FullRowSelect = true;
-			this.filesystemTabPage.GridLines = true;
-			this.filesystemTabPage.HideSelection = false;
-			this.filesystemTabPage.Name = LicenseStrings.Decode("ᓕᓟᓠᒿᓘᓕᓞᓖᓎᒵᓒᓌᓎᓗᓜᓎᓜ");
-			this.filesystemTabPage.Sorting = System.Windows.Forms.SortOrder.Ascending;
-			this.filesystemTabPage.UseCompatibleStateImageBehavior = false;
-			this.filesystemTabPage.View = System.Windows.Forms.View.Details;
+			this.volumeListView.FullRowSelect = true;
+			this.volumeListView.GridLines = true;
+			this.volumeListView.HideSelection = false;
+			this.volumeListView.Name = LicenseStrings.Decode("ᓕᓟᓠᒿᓘᓕᓞᓖᓎᒵᓒᓌᓎᓗᓜᓎᓜ");
+			this.volumeListView.Sorting = System.Windows.Forms.SortOrder.Ascending;
+			this.volumeListView.UseCompatibleStateImageBehavior = false;
+			this.volumeListView.View = System.Windows.Forms.View.Details;
 			resources.ApplyResources(this.volumeNameColumnHeader, LicenseStrings.Decode("ᓑᓍᓛᒿᓘᓕᓞᓖᓎ"));
 			resources.ApplyResources(this.volumeAvailableColumnHeader, LicenseStrings.Decode("ᓑᓍᓛᒿᓘᓕᓞᓖᓎᒪᓟᓊᓒᓕᓊᓋᓕᓎ"));
 			resources.ApplyResources(this.volumeFullCountColumnHeader, LicenseStrings.Decode("ᓑᓍᓛᒯᓞᓕᓕᒬᓘᓞᓗᓝ"));
@@ -341,45 +341,45 @@ namespace Galtarix.SAL.Client.LicenseUtility
 			resources.ApplyResources(this.volumeExpiresColumnHeader, LicenseStrings.Decode("ᓑᓍᓛᒮᓡᓙᓒᓛᓎᓍ"));
 			resources.ApplyResources(this.volumeRenewalColumnHeader, LicenseStrings.Decode("ᓑᓍᓛᒻᓎᓗᓎᓠᓊᓕ"));
 			// 
-			// otherTabPage
+			// featureListView
 			// 
-			resources.ApplyResources(this.otherTabPage, LicenseStrings.Decode("ᓕᓟᓠᒯᓎᓊᓝᓞᓛᓎᒵᓒᓌᓎᓗᓜᓎᓜ"));
-			this.otherTabPage.AccessibleRole = System.Windows.Forms.AccessibleRole.List;
-			this.otherTabPage.AutoArrange = false;
-			this.otherTabPage.Columns.AddRange(new System.Windows.Forms.ColumnHeader[] {
+			resources.ApplyResources(this.featureListView, LicenseStrings.Decode("ᓕᓟᓠᒯᓎᓊᓝᓞᓛᓎᒵᓒᓌᓎᓗᓜᓎᓜ"));
+			this.featureListView.AccessibleRole = System.Windows.Forms.AccessibleRole.List;
+			this.featureListView.AutoArrange = false;
+			this.featureListView.Columns.AddRange(new System.Windows.Forms.ColumnHeader[] {
 				this.featureNameColumnHeader,
 				this.featureAvailableColumnHeader,
 				this.featureMaxColumnHeader,
 				this.featureStartDateColumnHeader,
 				this.featureExpirationColumnHeader});
-			this.otherTabPage.FullRowSelect = true;
-			this.otherTabPage.GridLines = true;
-			this.otherTabPage.HideSelection = false;
-			this.otherTabPage.Name = LicenseStrings.Decode("ᓕᓟᓠᒯᓎᓊᓝᓞᓛᓎᒵᓒᓌᓎᓗᓜᓎᓜ");
-			this.otherTabPage.Sorting = System.Windows.Forms.SortOrder.Ascending;
-			this.otherTabPage.UseCompatibleStateImageBehavior = false;
-			this.otherTabPage.View = System.Windows.Forms.View.Details;
+			this.featureListView.FullRowSelect = true;
+			this.featureListView.GridLines = true;
+			this.featureListView.HideSelection = false;
+			this.featureListView.Name = LicenseStrings.Decode("ᓕᓟᓠᒯᓎᓊᓝᓞᓛᓎᒵᓒᓌᓎᓗᓜᓎᓜ");
+			this.featureListView.Sorting = System.Windows.Forms.SortOrder.Ascending;
+			this.featureListView.UseCompatibleStateImageBehavior = false;
+			this.featureListView.View = System.Windows.Forms.View.Details;
 			resources.ApplyResources(this.featureNameColumnHeader, LicenseStrings.Decode("ᓑᓍᓛᒵᓒᓌᓎᓗᓜᓎ"));
 			resources.ApplyResources(this.featureAvailableColumnHeader, LicenseStrings.Decode("ᓑᓍᓛᒪᓟᓊᓒᓕᓊᓋᓕᓎ"));
 			resources.ApplyResources(this.featureMaxColumnHeader, LicenseStrings.Decode("ᓑᓍᓛᒶᓊᓡ"));
 			resources.ApplyResources(this.featureStartDateColumnHeader, LicenseStrings.Decode("ᓑᓛᓍᒼᓝᓊᓝᓒᓘᓗᒼᓝᓊᓛᓝᒭᓊᓝᓎ"));
 			resources.ApplyResources(this.featureExpirationColumnHeader, LicenseStrings.Decode("ᓑᓍᓛᒮᓡᓙᓒᓛᓊᓝᓒᓘᓗᒭᓊᓝᓎ"));
 			// 
-			// hardwareTabPage
+			// systemListView
 			// 
-			resources.ApplyResources(this.hardwareTabPage, LicenseStrings.Decode("ᓕᓟᓠᒼᓢᓜᓝᓎᓖᒵᓒᓌᓎᓗᓜᓎᓜ"));
-			this.hardwareTabPage.AccessibleRole = System.Windows.Forms.AccessibleRole.List;
-			this.hardwareTabPage.Columns.AddRange(new System.Windows.Forms.ColumnHeader[] {
+			resources.ApplyResources(this.systemListView, LicenseStrings.Decode("ᓕᓟᓠᒼᓢᓜᓝᓎᓖᒵᓒᓌᓎᓗᓜᓎᓜ"));
+			this.systemListView.AccessibleRole = System.Windows.Forms.AccessibleRole.List;
+			this.systemListView.Columns.AddRange(new System.Windows.Forms.ColumnHeader[] {
 				this.systemNameColumnHeader,
 				this.systemStartDateColumnHeader,
 				this.systemExpirationColumnHeader});
-			this.hardwareTabPage.FullRowSelect = true;
-			this.hardwareTabPage.GridLines = true;
-			this.hardwareTabPage.HideSelection = false;
-			this.hardwareTabPage.Name = LicenseStrings.Decode("ᓕᓟᓠᒼᓢᓜᓝᓎᓖᒵᓒᓌᓎᓗᓜᓎᓜ");
-			this.hardwareTabPage.Sorting = System.Windows.Forms.SortOrder.Ascending;
-			this.hardwareTabPage.UseCompatibleStateImageBehavior = false;
-			this.hardwareTabPage.View = System.Windows.Forms.View.Details;
+			this.systemListView.FullRowSelect = true;
+			this.systemListView.GridLines = true;
+			this.systemListView.HideSelection = false;
+			this.systemListView.Name = LicenseStrings.Decode("ᓕᓟᓠᒼᓢᓜᓝᓎᓖᒵᓒᓌᓎᓗᓜᓎᓜ");
+			this.systemListView.Sorting = System.Windows.Forms.SortOrder.Ascending;
+			this.systemListView.UseCompatibleStateImageBehavior = false;
+			this.systemListView.View = System.Windows.Forms.View.Details;
 			resources.ApplyResources(this.systemNameColumnHeader, LicenseStrings.Decode("ᓑᓍᓛᒼᓢᓜᓝᓎᓖᒵᓒᓌᓎᓗᓜᓎ"));
 			resources.ApplyResources(this.systemStartDateColumnHeader, LicenseStrings.Decode("ᓑᓍᓛᒼᓢᓜᒼᓝᓊᓛᓝᒭᓊᓝᓎ"));
 			resources.ApplyResources(this.systemExpirationColumnHeader, LicenseStrings.Decode("ᓑᓍᓛᒼᓢᓜᒮᓡᓙᓒᓛᓊᓝᓒᓘᓗ"));
@@ -792,9 +792,9 @@ namespace Galtarix.SAL.Client.LicenseUtility
 				if (CurrentBootGUID != m_oLastBootGUID || CurrentVersion != m_lLastVersion )
 				{
 					UpdateStatusBar( state );
-					otherTabPage.Items.Clear();
-					filesystemTabPage.Items.Clear();
-					hardwareTabPage.Items.Clear();
+					featureListView.Items.Clear();
+					volumeListView.Items.Clear();
+					systemListView.Items.Clear();
 					connectedStationLicenses.Items.Clear();
 
 					DoRefreshTabBar( state );
@@ -921,7 +921,7 @@ namespace Galtarix.SAL.Client.LicenseUtility
 							oVolumeInfo.SubItems.Add( FormatNullableDate( oClientInfo.PeriodStart ) );
 							oVolumeInfo.SubItems.Add( m_strStationLicensedCopy );
 							oVolumeInfo.SubItems.Add( FormatNullableDate( dtPeriodEndOld ) );
-							filesystemTabPage.Items.Add( oVolumeInfo );
+							volumeListView.Items.Add( oVolumeInfo );
 						}
 
 						// A negative absolute maximum skips both the non-expiring row and the term
@@ -935,15 +935,15 @@ namespace Galtarix.SAL.Client.LicenseUtility
 								oPagesInfo.SubItems.Add( oClientInfo.NonExpirableAbsoluteVolumeMax.ToString() );
 								oPagesInfo.SubItems.Add( m_strStationLicensedCopy );
 								oPagesInfo.SubItems.Add( m_strStationLicensedCopy );
-								filesystemTabPage.Items.Add( oPagesInfo );
+								volumeListView.Items.Add( oPagesInfo );
 							}
-                            AddTermLicensesToTabBar(oClientInfo, filesystemTabPage);
+                            AddTermLicensesToTabBar(oClientInfo, volumeListView);
 						}
 					}
 				} 
 				else if (oClientInfo.IsSystemLicense())
 				{
-					AddTermLicensesToTabBar(oClientInfo, hardwareTabPage);
+					AddTermLicensesToTabBar(oClientInfo, systemListView);
 					if (!oClientInfo.TermOnly)
 					{
 						ListViewItem oLicenseInfo = new ListViewItem(oClientInfo.Name);
@@ -960,16 +960,16 @@ namespace Galtarix.SAL.Client.LicenseUtility
 							{
 								if (null != oLastTermInfo)
 								{
-									hardwareTabPage.Items.Remove(oLastTermInfo);
+									systemListView.Items.Remove(oLastTermInfo);
 								}
 								oLastTermInfo = oLicenseInfo;
 								oLastSALicClientInfo = oClientInfo;
-								hardwareTabPage.Items.Add(oLicenseInfo);
+								systemListView.Items.Add(oLicenseInfo);
 							}
 						}
 						else
 						{
-							hardwareTabPage.Items.Add(oLicenseInfo);
+							systemListView.Items.Add(oLicenseInfo);
 						}
 					}
 				} 
@@ -981,17 +981,17 @@ namespace Galtarix.SAL.Client.LicenseUtility
 						long FeatureCountRemaining = FeatureCountMax - oClientInfo.FeatureCountCurrent;
 						// The remaining count is shown only when no reserved-feature rows were
 						// added for this feature.
-						if (!AddReservedFeaturesToTabBar(oClientInfo.Name, FeatureCountMax, m_strStationLicensedCopy, oClientInfo.ReserveFeatures, otherTabPage))
+						if (!AddReservedFeaturesToTabBar(oClientInfo.Name, FeatureCountMax, m_strStationLicensedCopy, oClientInfo.ReserveFeatures, featureListView))
 						{
 							ListViewItem oKnownLicenseInfo = new ListViewItem( oClientInfo.Name );
 							oKnownLicenseInfo.SubItems.Add( FormatNumber( FeatureCountRemaining ) );
 							oKnownLicenseInfo.SubItems.Add( FormatNumber( FeatureCountMax ) );
 							oKnownLicenseInfo.SubItems.Add( FormatNullableDate( oClientInfo.PeriodStart ) );
 							oKnownLicenseInfo.SubItems.Add( FormatNullableDate( oClientInfo.Expires ) );
-							otherTabPage.Items.Add( oKnownLicenseInfo );
+							featureListView.Items.Add( oKnownLicenseInfo );
 						}
 					}
-                    AddTermLicensesToTabBar( oClientInfo , otherTabPage );
+                    AddTermLicensesToTabBar( oClientInfo , featureListView );
 				}
 			}
 
@@ -1051,7 +1051,7 @@ namespace Galtarix.SAL.Client.LicenseUtility
 			m_oLastRefreshTime = DateTime.Now;
 		}
 
-		private void AddTermLicensesToTabBar(SALicClientInfo oClientInfo, ListView objTabPage)
+		private void AddTermLicensesToTabBar(SALicClientInfo oClientInfo, ListView objListView)
 		{
 			foreach (ISALicClientTermLicense oTermLicense in oClientInfo.TermLicenses)
 			{
@@ -1064,14 +1064,14 @@ namespace Galtarix.SAL.Client.LicenseUtility
 						ListViewItem oLicenseInfo = new ListViewItem(oClientInfo.Name + LicenseUtilityRes.LoadString(LicenseStrings.Decode("ᒽᓎᓛᓖ")));
 						oLicenseInfo.SubItems.Add(FormatNullableDate(oTermLicense.StartDate));
 						oLicenseInfo.SubItems.Add(FormatNullableDate(oTermLicense.EndDate));
-                        objTabPage.Items.Add(oLicenseInfo);
+                        objListView.Items.Add(oLicenseInfo);
                     }
 					else if (oTermLicense.Units != -1L)
 					{
 						string licName = oClientInfo.Name +
 							((oTermLicense is SALicClientTermLicense) ? LicenseUtilityRes.LoadString(LicenseStrings.Decode("ᒽᓎᓛᓖ"))
 							: LicenseUtilityRes.LoadString(LicenseStrings.Decode("ᒸᓗᓎᒽᓒᓖᓎᒾᓜᓎ")));
-						if (!AddReservedFeaturesToTabBar(licName, oTermLicense.Units, FormatNullableDate(oTermLicense.StartDate), oTermLicense.ReserveFeatures, objTabPage))
+						if (!AddReservedFeaturesToTabBar(licName, oTermLicense.Units, FormatNullableDate(oTermLicense.StartDate), oTermLicense.ReserveFeatures, objListView))
 						{
 							ListViewItem oTermLicInfo = new ListViewItem(licName);
 							// Expired term licences always show 0 remaining, whatever their usage
@@ -1081,14 +1081,14 @@ namespace Galtarix.SAL.Client.LicenseUtility
 							oTermLicInfo.SubItems.Add(FormatNullableDate(oTermLicense.StartDate));
 							oTermLicInfo.SubItems.Add(FormatNullableDate(oTermLicense.EndDate));
 							oTermLicInfo.SubItems.Add(m_strStationLicensedCopy);
-							objTabPage.Items.Add(oTermLicInfo);
+							objListView.Items.Add(oTermLicInfo);
 						}
 					}
 				}
 			}
 		}
 
-		private bool AddReservedFeaturesToTabBar(String strName, long nMax,   string strLicensedCopy, List<SALicClientReserveFeature> oSALicClientReserveFeatures, ListView objTabPage)
+		private bool AddReservedFeaturesToTabBar(String strName, long nMax,   string strLicensedCopy, List<SALicClientReserveFeature> oSALicClientReserveFeatures, ListView objListView)
 		{
 			// Returning false tells the caller to add its own single row. A maximum of -1 or an
 			// empty reservation list does that. Otherwise each reservation gets a row with maximum
@@ -1105,7 +1105,7 @@ namespace Galtarix.SAL.Client.LicenseUtility
                 oReservedLicense.SubItems.Add(FormatNumber(nMax));
                 oReservedLicense.SubItems.Add(strLicensedCopy);
                 oReservedLicense.SubItems.Add(FormatNullableDate(oSALicClientReserveFeature.Expires));
-                objTabPage.Items.Add(oReservedLicense);
+                objListView.Items.Add(oReservedLicense);
             }
             return true;
 		}
@@ -1625,9 +1625,9 @@ namespace Galtarix.SAL.Client.LicenseUtility
 		private void menuItemDisplayExpired_Click(object sender, EventArgs e)
 		{
 			menuItemDisplayExpired.Checked = !menuItemDisplayExpired.Checked;
-			otherTabPage.Items.Clear();
-			filesystemTabPage.Items.Clear();
-			hardwareTabPage.Items.Clear();
+			featureListView.Items.Clear();
+			volumeListView.Items.Clear();
+			systemListView.Items.Clear();
 			connectedStationLicenses.Items.Clear();
 			// This rebuilds the lists from the cached server state without contacting the server.
 			// Before the first answer there is no state; that answer then draws the lists.
