@@ -17,7 +17,7 @@ namespace LicenseUtility.Tests
 				() => (form = Ui.Listed()) != null && Ui.Field<StatusBarPanel>(form, "ApplicationStatus").Text == "Ready",
 				Ui.Do(() =>
 				{
-					Assert.True(Ui.Field<Form>(form, "m_vdfSplash").IsDisposed);
+					Assert.True(Ui.Field<Form>(form, "m_oSplash").IsDisposed);
 					Assert.Equal(new[]
 					{
 						"Copies (one-time)|2500|3000|None|None",
@@ -73,7 +73,7 @@ namespace LicenseUtility.Tests
 					Ui.Server("localhost", data => data.SetAttributeValue("registryVersion", 2));
 					Ui.Click(form, "menuItemRefresh");
 				}),
-				() => Ui.Listed() != null && Ui.Field<int>(form, "m_lLastVersion") == 2,
+				() => Ui.Listed() != null && Ui.Field<int>(form, "m_nLastVersion") == 2,
 				Ui.Do(() =>
 				{
 					Assert.Contains("Pages|WS-01|1|0|2|Licensed", Ui.Rows(form, "connectedStationLicenses"));
@@ -211,7 +211,7 @@ namespace LicenseUtility.Tests
 				Ui.Do(() =>
 				{
 					Assert.Contains(Ui.Rows(form, "volumeListView"), r => r.StartsWith("Sheets"));
-					Assert.Equal(2, Ui.Field<int>(form, "m_lLastVersion"));
+					Assert.Equal(2, Ui.Field<int>(form, "m_nLastVersion"));
 					form.Close();
 				}));
 		}

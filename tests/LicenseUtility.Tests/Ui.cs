@@ -121,7 +121,7 @@ namespace LicenseUtility.Tests
 		public static LicenseUtilityForm Listed()
 		{
 			LicenseUtilityForm form = Open<LicenseUtilityForm>();
-			return form != null && Field<object>(form, "m_CachedLicState") != null && Field<object>(form, "licenseClientCacheReleaser") == null ? form : null;
+			return form != null && Field<object>(form, "m_CachedLicState") != null && Field<object>(form, "m_oPausedTimers") == null ? form : null;
 		}
 
 		/// <summary>

@@ -22,15 +22,15 @@ namespace Galtarix.SAL.Client.LicenseUtility
 		private SALicClientConnection m_oSALicClient;
 		private decimal m_decRefreshRateInSeconds;
 		private DateTime m_oLastRefreshTime;
-		private string m_oLastBootGUID;
+		private string m_strLastBootGUID;
 		private string m_strStatusReady;
 		private string m_strStatusRefreshing;
 		private string m_strStationLicensedCopy;
 		private bool m_bConnected;
 		private Thread m_oBackgroundThread;
 		private CachedLicServerState m_CachedLicState;
-		private TimerPair licenseClientCacheReleaser;
-		private SplashForm m_vdfSplash;
+		private TimerPair m_oPausedTimers;
+		private SplashForm m_oSplash;
 		public string SpecificServerForBgThread;
 		private System.Windows.Forms.StatusBar statusBar;
 		private System.Windows.Forms.MenuItem menuItemFile;
@@ -39,7 +39,7 @@ namespace Galtarix.SAL.Client.LicenseUtility
 		private System.Windows.Forms.Timer m_oRefreshTimer;
 		private System.Windows.Forms.StatusBarPanel StatusBarSN;
 		private System.Windows.Forms.StatusBarPanel ApplicationStatus;
-		private System.Windows.Forms.StatusBarPanel timeDisplayTextBox;
+		private System.Windows.Forms.StatusBarPanel StatusBarTime;
 		private System.Windows.Forms.MenuItem menuItemRefreshRate;
 		private System.Windows.Forms.MenuItem menuItemRefresh;
 		private System.Windows.Forms.MenuItem menuItemActivate;
@@ -82,7 +82,7 @@ namespace Galtarix.SAL.Client.LicenseUtility
 		private System.Windows.Forms.ColumnHeader systemStartDateColumnHeader;
 		private System.Windows.Forms.MenuItem menuItemDisplayExpired;
 		private System.ComponentModel.IContainer components;
-		private int m_lLastVersion = -1;
+		private int m_nLastVersion = -1;
 
 		public LicenseUtilityForm()
 			: base()
@@ -107,7 +107,7 @@ namespace Galtarix.SAL.Client.LicenseUtility
 			this.ApplicationStatus = new System.Windows.Forms.StatusBarPanel();
 			this.StatusBarSN = new System.Windows.Forms.StatusBarPanel();
 			this.StatusBarServer = new System.Windows.Forms.StatusBarPanel();
-			this.timeDisplayTextBox = new System.Windows.Forms.StatusBarPanel();
+			this.StatusBarTime = new System.Windows.Forms.StatusBarPanel();
 			this.mainMenu = new System.Windows.Forms.MainMenu(this.components);
 			this.menuItemFile = new System.Windows.Forms.MenuItem();
 			this.menuItemActivate = new System.Windows.Forms.MenuItem();
@@ -155,7 +155,7 @@ namespace Galtarix.SAL.Client.LicenseUtility
 			((System.ComponentModel.ISupportInitialize)(this.ApplicationStatus)).BeginInit();
 			((System.ComponentModel.ISupportInitialize)(this.StatusBarSN)).BeginInit();
 			((System.ComponentModel.ISupportInitialize)(this.StatusBarServer)).BeginInit();
-			((System.ComponentModel.ISupportInitialize)(this.timeDisplayTextBox)).BeginInit();
+			((System.ComponentModel.ISupportInitialize)(this.StatusBarTime)).BeginInit();
 			this.mainPanel.SuspendLayout();
 			this.licenseTabControl.SuspendLayout();
 			this.licensesTabPage.SuspendLayout();
@@ -170,7 +170,7 @@ namespace Galtarix.SAL.Client.LicenseUtility
 				this.ApplicationStatus,
 				this.StatusBarSN,
 				this.StatusBarServer,
-				this.timeDisplayTextBox});
+				this.StatusBarTime});
 			this.statusBar.ShowPanels = true;
 			this.statusBar.DoubleClick += new System.EventHandler(this.StatusBar_DoubleClick);
 			// 
@@ -189,9 +189,9 @@ namespace Galtarix.SAL.Client.LicenseUtility
 			// 
 			resources.ApplyResources(this.StatusBarServer, LicenseStrings.Decode("ᓜᓝᓊᓝᓞᓜᒪᓌᓝᓒᓟᓎᒼᓎᓛᓟᓎᓛ"));
 			// 
-			// timeDisplayTextBox
+			// StatusBarTime
 			// 
-			resources.ApplyResources(this.timeDisplayTextBox, LicenseStrings.Decode("ᓜᓝᓊᓝᓞᓜᒽᓒᓖᓎᓛ"));
+			resources.ApplyResources(this.StatusBarTime, LicenseStrings.Decode("ᓜᓝᓊᓝᓞᓜᒽᓒᓖᓎᓛ"));
 			// 
 			// mainMenu
 			// 
@@ -435,7 +435,7 @@ namespace Galtarix.SAL.Client.LicenseUtility
 			((System.ComponentModel.ISupportInitialize)(this.ApplicationStatus)).EndInit();
 			((System.ComponentModel.ISupportInitialize)(this.StatusBarSN)).EndInit();
 			((System.ComponentModel.ISupportInitialize)(this.StatusBarServer)).EndInit();
-			((System.ComponentModel.ISupportInitialize)(this.timeDisplayTextBox)).EndInit();
+			((System.ComponentModel.ISupportInitialize)(this.StatusBarTime)).EndInit();
 			this.mainPanel.ResumeLayout(false);
 			this.licenseTabControl.ResumeLayout(false);
 			this.licensesTabPage.ResumeLayout(false);
@@ -589,12 +589,12 @@ namespace Galtarix.SAL.Client.LicenseUtility
 
 		private void LicenseUtilityForm_Load(object sender, System.EventArgs e)
 		{
-			m_vdfSplash = new SplashForm();
+			m_oSplash = new SplashForm();
 
 			// The no-GUI switch suppresses only the splash screen. The form is still shown below.
 			if ( false == s_bCommandNoGUI )
 			{
-				m_vdfSplash.ShowSplash( this );
+				m_oSplash.ShowSplash( this );
 			}
 
 			m_strStationLicensedCopy = LicenseUtilityRes.LoadString( LicenseStrings.Decode("ᒷᓘᓗᓎ") );
@@ -789,7 +789,7 @@ namespace Galtarix.SAL.Client.LicenseUtility
 				// refilled only when the server's boot GUID or registry version differs from the
 				// last one seen. A server restart or a licence change therefore redraws the lists,
 				// and an unchanged poll leaves them and their selection alone.
-				if (CurrentBootGUID != m_oLastBootGUID || CurrentVersion != m_lLastVersion )
+				if (CurrentBootGUID != m_strLastBootGUID || CurrentVersion != m_nLastVersion )
 				{
 					UpdateStatusBar( state );
 					featureListView.Items.Clear();
@@ -799,10 +799,10 @@ namespace Galtarix.SAL.Client.LicenseUtility
 
 					DoRefreshTabBar( state );
 
-					m_lLastVersion =CurrentVersion;
+					m_nLastVersion =CurrentVersion;
 				}
 
-				m_oLastBootGUID = CurrentBootGUID;
+				m_strLastBootGUID = CurrentBootGUID;
 				m_oLastRefreshTime = DateTime.Now;
 			}
 			catch ( Exception oException )
@@ -817,10 +817,10 @@ namespace Galtarix.SAL.Client.LicenseUtility
 			finally
 			{
 				this.Cursor = Cursors.Default;
-				if (licenseClientCacheReleaser != null)
+				if (m_oPausedTimers != null)
 				{
-					licenseClientCacheReleaser.Dispose();
-					licenseClientCacheReleaser = null;
+					m_oPausedTimers.Dispose();
+					m_oPausedTimers = null;
 				}
 				UpdateStatusNotUsing();
 			}
@@ -832,11 +832,11 @@ namespace Galtarix.SAL.Client.LicenseUtility
 			// finally block. It therefore spans the whole asynchronous refresh, not just this
 			// call. A refresh started before the last one has answered disposes the older pair
 			// first, so that the timers' state from before both is the one kept.
-			if (licenseClientCacheReleaser != null)
+			if (m_oPausedTimers != null)
 			{
-				licenseClientCacheReleaser.Dispose();
+				m_oPausedTimers.Dispose();
 			}
-			licenseClientCacheReleaser = new TimerPair( m_oRefreshTimer, m_oETATimer );
+			m_oPausedTimers = new TimerPair( m_oRefreshTimer, m_oETATimer );
 			DoRefreshListBox();
 		}
 
@@ -871,8 +871,8 @@ namespace Galtarix.SAL.Client.LicenseUtility
 
 		private void DoRefreshTabBar( CachedLicServerState state )
 		{
-			m_lLastVersion = state.Version;
-			m_oLastBootGUID = state.ServerBootGuid;
+			m_nLastVersion = state.Version;
+			m_strLastBootGUID = state.ServerBootGuid;
 
 			ListViewItem oLastTermInfo = null;
 			SALicClientInfo oLastSALicClientInfo = null;
@@ -1435,7 +1435,7 @@ namespace Galtarix.SAL.Client.LicenseUtility
 				oETASpan = DateTime.Now.Subtract(m_oLastRefreshTime);
 
 				String strTimeElapsed = String.Format(LicenseStrings.Decode("ᓤᒙᒣᒙᒙᓦᒣᓤᒚᒣᒙᒙᓦ"), oETASpan.Minutes, oETASpan.Seconds);
-				timeDisplayTextBox.Text = strTimeElapsed;
+				StatusBarTime.Text = strTimeElapsed;
 				ApplicationStatus.Text = m_strStatusReady;
 			}
 			catch ( Exception )
