@@ -537,11 +537,7 @@ namespace Galtarix.SAL.Client.LicenseUtility
 						int idx = strCommand.IndexOf(LicenseStrings.Decode("ᒦ"));
 						// The owner handle must be a decimal integer. Anything else makes
 						// int.Parse throw, and nothing catches that here.
-						IWin32Window wrapper = new WindowWrapper(new IntPtr(int.Parse(strCommand.Substring(idx + 1))));
-						if (wrapper != null)
-						{
-							oOwner = wrapper;
-						}
+						oOwner = new WindowWrapper(new IntPtr(int.Parse(strCommand.Substring(idx + 1))));
 					}
 				} 
 
@@ -779,9 +775,7 @@ namespace Galtarix.SAL.Client.LicenseUtility
 						MessageBoxButtons.OK, MessageBoxIcon.Warning ); 
 				}
 
-				string strServerName = state.ServerName;
-				string strServPort = state.ServerPort;
-				StatusBarServer.Text = string.Format(LicenseUtilityRes.LoadString(LicenseStrings.Decode("ᒪᓌᓝᓒᓟᓎᒼᓎᓛᓟᓎᓛ")), strServerName, strServPort);
+				StatusBarServer.Text = string.Format(LicenseUtilityRes.LoadString(LicenseStrings.Decode("ᒪᓌᓝᓒᓟᓎᒼᓎᓛᓟᓎᓛ")), state.ServerName, state.ServerPort);
 
 				int CurrentVersion = state.Version;
 				string CurrentBootGUID = state.ServerBootGuid;
@@ -808,7 +802,7 @@ namespace Galtarix.SAL.Client.LicenseUtility
 			catch ( Exception oException )
 			{
 				// The alert sound plays only when there is no client connection.
-				bool bDoPlayAlert = ( null == m_oSALicClient ) ? true : false;
+				bool bDoPlayAlert = ( null == m_oSALicClient );
 				HandleException( this, LicenseStrings.Decode("ᒾᓙᓍᓊᓝᓎᒾᓒᒪᓏᓝᓎᓛᒬᓘᓗᓗᓎᓌᓝᓒᓘᓗ"),
 					SALicErrorCodes.UL4CONNTOLICSVR_MAIN_ERROR, oException, bDoPlayAlert );
 				StatusBarServer.Text = LicenseUtilityRes.LoadString( LicenseStrings.Decode("ᒷᓘᒪᓌᓝᓒᓟᓎᒼᓎᓛᓟᓎᓛ") );
@@ -1015,7 +1009,7 @@ namespace Galtarix.SAL.Client.LicenseUtility
 					oKnownLicenseInfo.SubItems.Add(claimQuantity);
                     // Claims are summed per licence name. For example, two stations with 2 and 3
                     // units on the same licence give 5.
-                    int newClaimQuantity = int.Parse(claimQuantity);
+                    int newClaimQuantity = connectedStationLicense.Units;
 					if (licensesClaims.ContainsKey(connectedStationLicense.LicenseName))
 					{
                         licensesClaims[connectedStationLicense.LicenseName] += newClaimQuantity;
@@ -1177,7 +1171,7 @@ namespace Galtarix.SAL.Client.LicenseUtility
 			{
 				m_oRefreshTimer.Enabled = true;
 				// The time delay in milliseconds between calls of the Timer event handler. 
-				m_oRefreshTimer.Interval = (int) ((m_decRefreshRateInSeconds * 1000));
+				m_oRefreshTimer.Interval = (int) (m_decRefreshRateInSeconds * 1000);
 			}
 
 			m_oLastRefreshTime = DateTime.Now;
@@ -1267,7 +1261,6 @@ namespace Galtarix.SAL.Client.LicenseUtility
 			{
 				StatusBarSN.Text = LicenseUtilityRes.LoadString( LicenseStrings.Decode("ᒴᓘᓏᓊᓡᒼᓎᓛᓒᓊᓕᒷᓞᓖᓋᓎᓛ") ) + LicenseUtilityRes.LoadString( LicenseStrings.Decode("ᒷᓘᒱᓊᓛᓍᓠᓊᓛᓎᒴᓎᓢ") );
 			}
-			return;
 		}
 
 		public static void HandleException(IWin32Window oOwner, string strErrLoc, SALicErrorCodes nCode, Exception oException, bool bSilent)
@@ -1298,7 +1291,7 @@ namespace Galtarix.SAL.Client.LicenseUtility
             // message box is shown. Both paths also write to the error log.
             if (bSilent)
             {
-                LogStatusToLogFile((int)nCode, strMessageToShow);
+                LogStatusToLogFile(nErrorCode, strMessageToShow);
             }
             else
             {
@@ -1431,8 +1424,7 @@ namespace Galtarix.SAL.Client.LicenseUtility
 			{
 				// Only the Minutes and Seconds parts are shown. An elapsed time of 1 hour 5
 				// minutes 7 seconds therefore displays as 05:07.
-				TimeSpan oETASpan = m_oLastRefreshTime.Subtract(DateTime.Now);
-				oETASpan = DateTime.Now.Subtract(m_oLastRefreshTime);
+				TimeSpan oETASpan = DateTime.Now.Subtract(m_oLastRefreshTime);
 
 				String strTimeElapsed = String.Format(LicenseStrings.Decode("ᓤᒙᒣᒙᒙᓦᒣᓤᒚᒣᒙᒙᓦ"), oETASpan.Minutes, oETASpan.Seconds);
 				StatusBarTime.Text = strTimeElapsed;
@@ -1546,9 +1538,8 @@ namespace Galtarix.SAL.Client.LicenseUtility
 				return;
 			}
 
-			int LUtilLastUnlockCode = state.LastUnlockCode;
 			string strCaption = LicenseUtilityRes.LicenseUtility;
-			string strMsg = string.Format(LicenseUtilityRes.LoadString(LicenseStrings.Decode("ᒽᓑᓎᒵᓊᓜᓝᒾᓗᓕᓘᓌᓔᒬᓘᓍᓎ")), LUtilLastUnlockCode);
+			string strMsg = string.Format(LicenseUtilityRes.LoadString(LicenseStrings.Decode("ᒽᓑᓎᒵᓊᓜᓝᒾᓗᓕᓘᓌᓔᒬᓘᓍᓎ")), state.LastUnlockCode);
 
 			MessageBox.Show(oOwner, strMsg, strCaption, MessageBoxButtons.OK);
 		}
