@@ -25,7 +25,7 @@ namespace Galtarix.SAL.Client
             {
                 if (object.ReferenceEquals(resourceMan, null))
                 {
-                    ResourceManager resourceManager = (resourceMan = new ResourceManager(LicenseStrings.ᐁ("ᒴᓘᓏᓊᓡᒗᒼᒪᒵᒗᒬᓕᓒᓎᓗᓝᒗᒵᓒᓌᓎᓗᓜᓎᒾᓝᓒᓕᓒᓝᓢᒻᓎᓜᓘᓞᓛᓌᓎ"), typeof(LicenseUtilityResource).Assembly));
+                    resourceMan = new ResourceManager(LicenseStrings.ᐁ("ᒴᓘᓏᓊᓡᒗᒼᒪᒵᒗᒬᓕᓒᓎᓗᓝᒗᒵᓒᓌᓎᓗᓜᓎᒾᓝᓒᓕᓒᓝᓢᒻᓎᓜᓘᓞᓛᓌᓎ"), typeof(LicenseUtilityResource).Assembly);
                 }
                 return resourceMan;
             }
@@ -285,7 +285,7 @@ namespace Galtarix.SAL.Client
             }
         }
 
-        internal static string ResourceString32
+        internal static string StationTypeExplicitDisconnect
         {
             get
             {
@@ -293,7 +293,7 @@ namespace Galtarix.SAL.Client
             }
         }
 
-        internal static string ResourceString33
+        internal static string StationTypeInvalidLicense
         {
             get
             {
@@ -325,7 +325,7 @@ namespace Galtarix.SAL.Client
             }
         }
 
-        internal static string ResourceString37
+        internal static string StationTypeValidLicense
         {
             get
             {

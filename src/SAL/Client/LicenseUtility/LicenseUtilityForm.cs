@@ -1109,11 +1109,11 @@ namespace Galtarix.SAL.Client.LicenseUtility
 			switch (connectedStationType)
 			{
 				case ConnectedStationType.ExplicitDisconnect:
-					return LicenseUtilityResource.ResourceString32;
+					return LicenseUtilityResource.StationTypeExplicitDisconnect;
 				case ConnectedStationType.InvalidLicense:
-					return LicenseUtilityResource.ResourceString33;
+					return LicenseUtilityResource.StationTypeInvalidLicense;
 				case ConnectedStationType.ValidLicense:
-					return LicenseUtilityResource.ResourceString37;
+					return LicenseUtilityResource.StationTypeValidLicense;
 				default:
 					return connectedStationType.ToString();
 			}

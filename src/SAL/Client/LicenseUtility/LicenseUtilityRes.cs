@@ -18,7 +18,7 @@ namespace Galtarix.SAL.Client.LicenseUtility
         /// <summary>
         /// Registry path for the tool's settings; RefreshRate is a value name under it.
         /// </summary>
-        public const string cm_strAppRegistyKey = @"SOFTWARE\Galtarix\SALicUtility";
+        public const string cm_strAppRegistryKey = @"SOFTWARE\Galtarix\SALicUtility";
         public const string cm_strAppRefreshRate = "RefreshRate";
 
 
