@@ -6,7 +6,7 @@ using Galtarix.SAL.Client.LicenseUtility;
 namespace Galtarix.Licensing
 {
 	/// <summary>
-	/// Summary description for AccessibleNumericUpDown.
+	/// Accessible object of a NumericUpDownWithSelect: reports its name and role.
 	/// </summary>
 	class NumericUpDownAccessibleObject: System.Windows.Forms.Control.ControlAccessibleObject
 	{

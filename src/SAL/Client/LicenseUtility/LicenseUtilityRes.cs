@@ -6,7 +6,7 @@ using Galtarix.SAL.Common;
 namespace Galtarix.SAL.Client.LicenseUtility
 {
 	/// <summary>
-	/// Summary description for LicenseUtilityStringResource.
+	/// The utility's string resources, branded on lookup.
 	/// </summary>
 	public class LicenseUtilityRes: SAResourceManager
 	{
